@@ -1,0 +1,37 @@
+/// <summary>
+/// Option values for ad requests and banner layout.
+/// </summary>
+public enum AdGender {
+    UNKNOWN, MALE, FEMALE
+}
+
+/// <summary>
+/// Horizontal banner placement.
+/// </summary>
+public enum AdHorizontalPosition {
+    CENTER_HORIZONTAL, LEFT, RIGHT
+}
+
+public enum AdMockupStyle {
+    DARK, LIGHT
+}
+
+public enum AdMonth {
+    JANUARY, FEBRUARY, MARCH, APRIL, MAY, JUNE,
+    JULY, AUGUST, SEPTEMBER, OCTOBER, NOVEMBER, DECEMBER
+}
+
+public enum AdOrientation {
+    HORIZONTAL, VERTICAL
+}
+
+/// <summary>
+/// Banner size presets.
+/// </summary>
+public enum AdSize {
+    BANNER, IAB_MRECT, IAB_BANNER, IAB_LEADERBOARD, SMART_BANNER
+}
+
+public enum AdVerticalPosition {
+    CENTER_VERTICAL, TOP, BOTTOM
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Whether the player is riding or on foot.
+/// </summary>
+public enum PlayerState {
+    Ride, Walk
+}

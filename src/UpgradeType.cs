@@ -1,0 +1,6 @@
+/// <summary>
+/// Kinds of shop upgrade.
+/// </summary>
+public enum UpgradeType {
+    Time, Crashes, Unsigned
+}

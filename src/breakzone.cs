@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Marks a Car as being inside the trigger while it overlaps it.
+/// </summary>
+public class breakzone : MonoBehaviour {
+
+	void OnTriggerEnter(Collider coll)
+	{
+		if (coll.GetComponent<Car>()) {
+			coll.GetComponent<Car> ().inBrakeZone = true;
+		}
+	}
+
+	void OnTriggerExit(Collider coll)
+	{
+		if (coll.GetComponent<Car>()) {
+			coll.GetComponent<Car> ().inBrakeZone = false;
+		}
+	}
+}
