@@ -18,6 +18,7 @@ public class CreateBotsOnWP : MonoBehaviour {
             {
                 tg = Instantiate(cars[UnityEngine.Random.Range(0, cars.Length)], wp.transform.position + new Vector3(0,1,0), wp.transform.rotation) as GameObject;
                 tg.GetComponent<Car>().current_wp = wp.transform;
+                tg.GetComponent<Car>().res_Car = FindObjectOfType<Res_Car>();
 
                
             }
@@ -48,6 +49,7 @@ public class CreateBotsOnWP : MonoBehaviour {
                 {
                     tg = Instantiate(cars[UnityEngine.Random.Range(0, cars.Length)], wp.transform.position + new Vector3(0, 1, 0), wp.transform.rotation) as GameObject;
                     tg.GetComponent<Car>().current_wp = wp.transform;
+                    tg.GetComponent<Car>().res_Car = FindObjectOfType<Res_Car>();
 
 
                 }

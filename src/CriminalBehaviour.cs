@@ -103,7 +103,8 @@ public class CriminalBehaviour : MonoBehaviour
     IEnumerator DelayedSetTarget(float time)
     {
         yield return new WaitForSeconds(time);
-        GenerateTarget();
+        // An arrested criminal's agent is off and accepts no target, so it is not asked for one.
+        if (enabled) GenerateTarget();
     }
 
     private void SetAnimatorMovement()

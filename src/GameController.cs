@@ -127,6 +127,7 @@ public class GameController : MonoBehaviour
 
 		// В этой части проверяем, не перешел ли игрок в звание выше, и если это так, то сообщаем, кем он стал
 		totalCriminals += arrestedCriminals;
+		PlayerPrefs.SetInt("totalCriminals", totalCriminals);
 		int currentRang = PlayerPrefs.GetInt("currentRang");
 		// At most one rank is gained per win, even if the total passes several thresholds.
 		if (currentRang + 1 < rangs.Length && rangs[currentRang + 1].criminalsToAchieve <= totalCriminals)

@@ -290,7 +290,7 @@ public class MenuManager : MonoBehaviour
 
 
 		// Levels without a saved key start at -1. Any level with at least one star sets the next
-		// level from -1 to 0, one step per level in loop order.
+		// level from -1 (or no key yet) to 0, one step per level in loop order.
 		for(int i=1; i <= LevelMax; i++)
 
 		{
@@ -314,7 +314,7 @@ public class MenuManager : MonoBehaviour
 
 				{
 
-					if (PlayerPrefs.GetInt ("levelStars" + (i + 1).ToString ()) == -1) {
+					if (PlayerPrefs.GetInt ("levelStars" + (i + 1).ToString (), -1) == -1) {
 
 						PlayerPrefs.SetInt ("levelStars" + (i + 1).ToString (), 0);
 
@@ -398,12 +398,12 @@ public class MenuManager : MonoBehaviour
 
 		bool b = false;
 
-		// The toggle is stored under "pause", and the camera's AudioListener is switched to match.
-		if(PlayerPrefs.GetInt("pause") == 0)
+		// The toggle is stored under "sound" (1 = on), and the camera's AudioListener is switched to match.
+		if(PlayerPrefs.GetInt("sound") == 0)
 
 		{
 
-			PlayerPrefs.SetInt("pause", 1);
+			PlayerPrefs.SetInt("sound", 1);
 
 			
 
@@ -417,7 +417,7 @@ public class MenuManager : MonoBehaviour
 
 		{
 
-			PlayerPrefs.SetInt("pause", 0);
+			PlayerPrefs.SetInt("sound", 0);
 
 			b = false;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using EasyRoads3Dv3;
 
 /// <summary>
 /// Spawns traffic cars from Resources/Car on a ring of radius around this object and points each at

@@ -46,9 +46,8 @@ public class Res_Man : MonoBehaviour
 			if (_t <= 0)
 			{
 				_t = botAddDelay;
-				// The count is raised before MakeBot; pedestrians decrement it when they despawn
-				// or fail to land on the NavMesh.
-				botNum++;
+				// MakeBot raises the count for each pedestrian it makes; pedestrians decrement it
+				// when they despawn or fail to land on the NavMesh.
 				MakeBot();
 			}
 		}
@@ -65,6 +64,7 @@ public class Res_Man : MonoBehaviour
 					Quaternion.Euler(new Vector3(0, Random.Range(0, 360), 0))) as GameObject;
             // Ai_Man needs this back-reference for distance checks and count updates.
             Man.GetComponent<Ai_Man>().res_Man = this;
+			botNum++;
 		}
 	}
 

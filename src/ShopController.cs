@@ -109,12 +109,12 @@ public class ShopController : MonoBehaviour {
     void Start()
     {
         LoadData();
-        // This runs before cam is assigned, but the coroutine's first step runs at once.
+        // cam is set first, since the coroutine's first step runs at once.
+        cam = Camera.main.transform;
         camCoroutine = StartCoroutine(SetCamPos(1f, humans[SelectedHuman].camPos));
         // The backing fields are set directly so the setters do not save or move the camera again.
         _selectedHuman = activeHuman;
         _selectedHorse = activeHorse;
-        cam = Camera.main.transform;
         SetTab(false);
     }
 
@@ -238,7 +238,7 @@ public class ShopController : MonoBehaviour {
                 if (MenuManager.Instance.Buy(humans[SelectedHuman].price))
                 {
                     PlayerPrefs.SetInt("humanBought" + SelectedHuman, 1);
-                    PlayerPrefs.SetInt("activeHuman", SelectedHuman);
+                    PlayerPrefs.SetInt("activeHuman", activeHuman = SelectedHuman);
                     StartCoroutine(DelayedAds(10f));
                 }
                 break;
@@ -246,7 +246,7 @@ public class ShopController : MonoBehaviour {
                 if (MenuManager.Instance.Buy(horses[SelectedHorse].price))
                 {
                     PlayerPrefs.SetInt("horseBought" + SelectedHorse, 1);
-                    PlayerPrefs.SetInt("activeHorse", SelectedHorse);
+                    PlayerPrefs.SetInt("activeHorse", activeHorse = SelectedHorse);
                     StartCoroutine(DelayedAds(10f));
                 }
                 break;

@@ -109,7 +109,7 @@ public class UIController : MonoBehaviour {
         }
     }
 
-    public void CriminalsCount(int count, int total, bool patrol) {
+    public void CriminalsCount(int count, int total, bool patrol = true) {
         if (patrol)
         {
             criminalsCount.text = "Patrol";
