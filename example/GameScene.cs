@@ -212,6 +212,7 @@ public static class GameScene
     static void RegisterTrafficResources()
     {
         Resources.Register("Car/Sedan", Prefab(CarPrefab("Sedan", false)));
+        Resources.Register("Car/Taxi", Prefab(CarPrefab("Taxi", false)));
         Resources.Register("Car/Police", Prefab(CarPrefab("Police", true)));
         Resources.Register("Explosion", Prefab(Obj("Explosion")));
     }
