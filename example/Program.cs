@@ -82,6 +82,12 @@ public static class Program
         Image image = go.GetComponent<Image>();
         if (text != null) s += " text \"" + text.text + "\"";
         if (image != null) s += " fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) + " sprite " + image.sprite + " color " + image.color;
-        return s;
+        string children = "";
+        foreach (Transform child in go.GetComponentsInChildren<Transform>(true))
+        {
+            Text label = child.GetComponent<Text>();
+            if (child.parent == go.transform && child.gameObject.activeSelf) children += " " + child.name + (label != null ? " \"" + label.text + "\"" : "");
+        }
+        return s + (children.Length > 0 ? "; active children:" + children : "");
     }
 }

@@ -275,7 +275,7 @@ public class MenuManager : MonoBehaviour
 
 		{
 
-			PlayerPrefs.SetInt("levelCurrent", 0);
+			PlayerPrefs.SetInt("levelCurrent", 1);
 
 		}
 

@@ -78,6 +78,16 @@ public class GameTests
     }
 
     [Fact]
+    public void GameAfterTheMenuStartsTheFirstLevel()
+    {
+        Load("Menu");
+        Engine.Load("Game");
+        Engine.Step();
+        Assert.NotNull(Obj("Level1(Clone)"));
+        NoErrors();
+    }
+
+    [Fact]
     public void PatrolPointCountsOnce()
     {
         Load("Game");
