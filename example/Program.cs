@@ -82,6 +82,12 @@ public static class Program
         Image image = go.GetComponent<Image>();
         if (text != null) s += " text \"" + text.text + "\"";
         if (image != null) s += " fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) + " sprite " + image.sprite + " color " + image.color;
+        Camera cam = go.GetComponent<Camera>();
+        Light light = go.GetComponent<Light>();
+        AudioSource audio = go.GetComponent<AudioSource>();
+        if (cam != null && cam.orthographic) s += " size " + cam.orthographicSize.ToString("0.00", CultureInfo.InvariantCulture);
+        if (light != null) s += " intensity " + light.intensity.ToString("0.00", CultureInfo.InvariantCulture);
+        if (audio != null && audio.isPlaying) s += " playing";
         string children = "";
         foreach (Transform child in go.GetComponentsInChildren<Transform>(true))
         {

@@ -128,7 +128,6 @@ namespace UnityEngine
             foreach (GameObject go in objects)
             {
                 if (!go.activeInHierarchy) continue;
-                if (go is T g) found.Add(g);
                 foreach (Component c in go.components) if (c is T t && !c.destroyed) found.Add(t);
             }
             return found;
