@@ -16,7 +16,7 @@ namespace UnityEngine
         static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<KeyValuePair<string, LoadSceneMode>> loadQueue = new List<KeyValuePair<string, LoadSceneMode>>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string), (MethodInfo method, bool takesArgs)> methods = new Dictionary<(Type, string), (MethodInfo, bool)>();
         static readonly Dictionary<Type, List<FieldInfo>> serialized = new Dictionary<Type, List<FieldInfo>>();
         static bool building;
         public static bool quit;
@@ -151,18 +151,17 @@ namespace UnityEngine
         /// <summary>Calls a message method by name, private ones too; false when there is none.</summary>
         internal static bool Send(MonoBehaviour mb, string message, params object[] args)
         {
-            Type type = mb.GetType();
-            string key = type.FullName + ":" + message;
-            MethodInfo m;
-            if (!methods.TryGetValue(key, out m))
+            var key = (mb.GetType(), message);
+            (MethodInfo method, bool takesArgs) found;
+            if (!methods.TryGetValue(key, out found))
             {
-                for (Type t = type; m == null && t != typeof(MonoBehaviour); t = t.BaseType)
+                for (Type t = key.Item1; found.method == null && t != typeof(MonoBehaviour); t = t.BaseType)
                     foreach (MethodInfo candidate in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (candidate.Name == message && candidate.GetParameters().Length <= args.Length) { m = candidate; break; }
-                methods[key] = m;
+                        if (candidate.Name == message && candidate.GetParameters().Length <= args.Length) { found = (candidate, candidate.GetParameters().Length > 0); break; }
+                methods[key] = found;
             }
-            if (m == null) return false;
-            try { m.Invoke(mb, m.GetParameters().Length == 0 ? null : args); }
+            if (found.method == null) return false;
+            try { found.method.Invoke(mb, found.takesArgs ? args : null); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             return true;
         }
