@@ -192,6 +192,8 @@ public class ShopController : MonoBehaviour {
         {
             horses[i].bought = PlayerPrefs.GetInt("horseBought" + i) == 1;
         }
+        activeHuman = PlayerPrefs.GetInt("activeHuman");
+        activeHorse = PlayerPrefs.GetInt("activeHorse");
     }
 
     public void NextHuman()

@@ -153,6 +153,23 @@ public class MenuTests
     }
 
     [Fact]
+    public void ShopOpensOnTheSavedChoice()
+    {
+        Load("Menu", () =>
+        {
+            PlayerPrefs.SetInt("humanBought1", 1); PlayerPrefs.SetInt("activeHuman", 1);
+            PlayerPrefs.SetInt("horseBought2", 1); PlayerPrefs.SetInt("activeHorse", 2);
+        });
+        Click("btnShop");
+        Assert.Equal("Ranger", Text("shopName"));
+        Click("btnHorses");
+        Assert.Equal("Arabian", Text("shopName"));
+        Click("btnShopPlay");
+        Assert.Equal(1, PlayerPrefs.GetInt("activeHuman"));
+        Assert.Equal(2, PlayerPrefs.GetInt("activeHorse"));
+    }
+
+    [Fact]
     public void ShopCameraMovesToTheBrowsedItem()
     {
         Load("Menu");
