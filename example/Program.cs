@@ -54,8 +54,8 @@ public static class Program
                 Engine.Step();
                 break;
             case "axis": CrossPlatformInputManager.SetAxis(w[1], Number(w[2])); break;
-            case "mouse": Input.SetMouse(true, new Vector3(Number(w[1]), Number(w[2]), 0)); Engine.Step(); break;
-            case "release": Input.SetMouse(false, Input.mousePosition); Engine.Step(); break;
+            case "mouse": Input.SetMouse(true, new Vector3(Number(w[1]), Number(w[2]), 0)); Engine.Run(0.1f); break;
+            case "release": Input.SetMouse(false, Input.mousePosition); Engine.Run(0.1f); break;
             case "touch":
                 Vector2[] points = new Vector2[w.Length / 2];
                 for (int i = 0; i < points.Length; i++) points[i] = new Vector2(Number(w[1 + 2 * i]), Number(w[2 + 2 * i]));
