@@ -12,7 +12,7 @@ public static class ScreenScenes
         GameObject screen = Obj("Screen1");
         Add<UI>(screen);
         Add<AudioSource>(screen);
-        Add<Collider>(Obj("play", null, new Vector3(0, -1, 0)), c => c.size = new Vector3(2, 1, 0.2f));
+        Box(Obj("play", null, new Vector3(0, -1, 0)), new Vector3(2, 1, 0.2f), false);
         Screen1 screen1 = Add<Screen1>(screen);
         screen1.Butt = new AudioClip { name = "Click" };
         screen1.GUICam = GuiCamera();
@@ -31,9 +31,9 @@ public static class ScreenScenes
         screen2.GUICam = GuiCamera();
         screen2.screenFader = Fader();
         screen2.car = new[] { Obj("CarSedan"), Obj("CarPickup"), Obj("CarTruck") };
-        screen2.next = Add<Collider>(Obj("next", null, new Vector3(3, 0, 0)), c => c.size = new Vector3(1, 1, 0.2f)).gameObject;
-        screen2.back = Add<Collider>(Obj("back", null, new Vector3(-3, 0, 0)), c => c.size = new Vector3(1, 1, 0.2f)).gameObject;
-        screen2.play = Add<Collider>(Obj("Play", null, new Vector3(0, -2, 0)), c => c.size = new Vector3(2, 1, 0.2f)).gameObject;
+        screen2.next = Box(Obj("next", null, new Vector3(3, 0, 0)), new Vector3(1, 1, 0.2f), false).gameObject;
+        screen2.back = Box(Obj("back", null, new Vector3(-3, 0, 0)), new Vector3(1, 1, 0.2f), false).gameObject;
+        screen2.play = Box(Obj("Play", null, new Vector3(0, -2, 0)), new Vector3(2, 1, 0.2f), false).gameObject;
         screen2.car_lock = Inactive(Obj("lock"));
     }
 

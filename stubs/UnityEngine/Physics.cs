@@ -38,14 +38,7 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~(1 << 2);
         internal static HashSet<long> contacts = new HashSet<long>();
 
-        static List<Collider> Colliders()
-        {
-            List<Collider> found = new List<Collider>();
-            foreach (GameObject go in Engine.objects)
-                foreach (Component c in go.components)
-                    if (c is Collider col && col.live) found.Add(col);
-            return found;
-        }
+        static List<Collider> Colliders() { return Engine.Find<Collider>().FindAll(c => c.enabled); }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, DefaultRaycastLayers); }
