@@ -1,14 +1,10 @@
-// Stand-in for the analytics script LANRIDORFlurry: prints each event and keeps it; nothing is sent.
-using System.Collections.Generic;
+// Stand-in for the analytics script LANRIDORFlurry: prints each event to the log; nothing is sent.
 using UnityEngine;
 
 public class LANRIDORFlurry : MonoBehaviour
 {
-    public List<string> events = new List<string>();
-
     public void pSetEventStr(string eventName)
     {
-        events.Add(eventName);
         Debug.Log("Analytics event: " + eventName);
     }
 }

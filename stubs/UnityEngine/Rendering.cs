@@ -120,14 +120,13 @@ namespace UnityEngine
     {
         public RuntimeAnimatorController runtimeAnimatorController;
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        internal string state;
 
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float f ? f : 0f; }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool b && b; }
         public void SetTrigger(string name) { parameters[name] = true; }
-        public void Play(string stateName, int layer, float normalizedTime) { state = stateName; }
+        public void Play(string stateName, int layer, float normalizedTime) { }
     }
 
     public class Animation : Behaviour { }
