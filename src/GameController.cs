@@ -174,7 +174,7 @@ public class GameController : MonoBehaviour
 	public void NextLevel()
 	{
 		// Advances the saved level with no upper bound; Awake clamps it on the next load.
-		PlayerPrefs.SetInt("levelCurrent", PlayerPrefs.GetInt("levelCurrent") + 1);
+		PlayerPrefs.SetInt("levelCurrent", PlayerPrefs.GetInt("levelCurrent", 1) + 1);
 		SceneManager.LoadScene("Game");
 	}
 

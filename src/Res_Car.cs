@@ -71,11 +71,9 @@ public class Res_Car : MonoBehaviour
 			{
 				_t = botAddDelay;
 
-				// botNum is raised before every call even when CanMakeBot refuses, so the count
-				// can rise past botMax.
+				// MakeBot raises the count for each car it makes, so refused calls leave it at botMax.
 				for (int i = 0; i < count2resp; i++)
 				{
-					botNum++;
 					MakeBot();
 				}
 			}
@@ -129,6 +127,7 @@ public class Res_Car : MonoBehaviour
 			car.res_Car = this;
 			car.current_wp = currWP.transform;
 			car.agent.SetDestination(currWP.transform.position);
+			botNum++;
 		}
 	}
 

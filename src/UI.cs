@@ -35,6 +35,12 @@ public class UI : MonoBehaviour {
         {
             if (u0 == 0)
             {
+                // With no finger down the release has been reported, so butt and button clear.
+                if (Input.touchCount == 0)
+                {
+                    button = null;
+                    butt = 0;
+                }
                 foreach (Touch touch in Input.touches)
                 {
                     // Touch mode sets only Click and butt, never button or the hit coordinates.

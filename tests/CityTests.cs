@@ -33,7 +33,8 @@ public class CityTests
         Wait(30);
         Res_Car ring = Object.FindObjectOfType<Res_Car>();
         spawnbotonwp spawner = Object.FindObjectOfType<spawnbotonwp>();
-        Assert.InRange(Cars().Count(c => c.name == "Car_player2"), 1, ring.botMax);
+        Assert.Equal(ring.botMax, Cars().Count(c => c.name == "Car_player2"));
+        Assert.Equal(ring.botMax, ring.botNum);
         Assert.InRange(Cars().Count(c => c.name == "Car_player1"), 1, spawner.maxbot);
     }
 

@@ -155,7 +155,6 @@ public class GameTests
         Assert.True(Obj("panelGame").activeSelf);
         Assert.Equal(1f, Time.timeScale);
 
-        PlayerPrefs.SetInt("levelCurrent", 1);
         GameController.Instance.NextLevel();
         Engine.Step();
         Assert.NotNull(Obj("Level2(Clone)"));

@@ -51,6 +51,8 @@ public class ScreenTests
         Input.SetTouches();
         UI.ButtonPick(cam, 0);
         Assert.Equal(1, UI.butt);
+        Engine.Step();
+        Engine.Step();
         UI.ButtonPick(cam, 0);
         Assert.Equal(0, UI.butt);
         Input.SetTouches(new Vector2(100, 500));
