@@ -250,13 +250,13 @@ public class Car : MonoBehaviour
                 {
                     migalka_sound.Play();
                 }
-                agent.SetDestination(target);
+                if (agent.isOnNavMesh) agent.SetDestination(target);
                 agent.stoppingDistance = 4;
                 agent.autoTraverseOffMeshLink = true;
 
-                // Red at count 5, blue at 10, then reset: each colour shows for five physics
+                // Red from count 5, blue at 10, then reset: each colour shows for five physics
                 // steps.
-                if (migalka_t == 5)
+                if (migalka_t >= 5 && migalka_t < 10)
                     {
                         migalka_red.SetActive(true);
                         migalka_blue.SetActive(false);

@@ -21,6 +21,7 @@ public class CriminalBehaviour : MonoBehaviour
 
     private Vector3 prevPos;
     private float prevRot;
+    private bool fleeing;
 
     private Vector3 shitDebug;
 
@@ -80,7 +81,7 @@ public class CriminalBehaviour : MonoBehaviour
                 StartCoroutine(DelayedSetTarget(time));
             }
         }
-        else if (navMeshAgent.remainingDistance < 10.0f)
+        else if (fleeing && navMeshAgent.remainingDistance < 10.0f)
         {
             GenerateTarget();
         }
@@ -103,6 +104,7 @@ public class CriminalBehaviour : MonoBehaviour
     IEnumerator DelayedSetTarget(float time)
     {
         yield return new WaitForSeconds(time);
+        fleeing = true;
         // An arrested criminal's agent is off and accepts no target, so it is not asked for one.
         if (enabled) GenerateTarget();
     }
@@ -111,8 +113,8 @@ public class CriminalBehaviour : MonoBehaviour
     {
         float vertical = ((transform.position - prevPos).magnitude / navMeshAgent.speed) * 0.5f / Time.deltaTime;
         // Yaw change per second over angularSpeed. A 90°/s turn with angularSpeed 180 gives 0.5.
-        float horizontal = ((transform.localEulerAngles.y - prevRot) / navMeshAgent.angularSpeed) / Time.deltaTime;
-        animator.SetFloat("Vertical", 1.0f);
+        float horizontal = (Mathf.DeltaAngle(prevRot, transform.localEulerAngles.y) / navMeshAgent.angularSpeed) / Time.deltaTime;
+        animator.SetFloat("Vertical", vertical);
         animator.SetFloat("Horizontal", horizontal);
 
         prevPos = transform.position;

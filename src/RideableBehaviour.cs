@@ -110,8 +110,8 @@ public class RideableBehaviour : MonoBehaviour
 
         // calc relative speeds
         float speedVertical = (transform.position - prevPos).magnitude / navMeshAgent.speed * 0.5f / Time.deltaTime;
-        // Yaw wraps at 360, so crossing it gives a large jump for one frame.
-        float speedHorizontal = (transform.localEulerAngles.y - prevRot) / navMeshAgent.angularSpeed / Time.deltaTime;
+        // DeltaAngle takes the shorter way round, so crossing 0/360 gives no jump.
+        float speedHorizontal = Mathf.DeltaAngle(prevRot, transform.localEulerAngles.y) / navMeshAgent.angularSpeed / Time.deltaTime;
 
         // set animations
         animator.SetFloat("Vertical", speedVertical);

@@ -186,14 +186,20 @@ namespace UnityEngine
             return to * t + from * (1f - t);
         }
 
-        /// <summary>Eases current toward target like a critically damped spring over smoothTime
-        /// seconds, taking the shorter way round the circle; velocity carries over between calls.</summary>
-        public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime)
+        /// <summary>The shorter way round the circle from current to target, in degrees.</summary>
+        public static float DeltaAngle(float current, float target)
         {
             float delta = (target - current) % 360f;
             if (delta > 180f) delta -= 360f;
             if (delta < -180f) delta += 360f;
-            target = current + delta;
+            return delta;
+        }
+
+        /// <summary>Eases current toward target like a critically damped spring over smoothTime
+        /// seconds, taking the shorter way round the circle; velocity carries over between calls.</summary>
+        public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime)
+        {
+            target = current + DeltaAngle(current, target);
             float dt = Time.deltaTime;
             float omega = 2f / Math.Max(0.0001f, smoothTime);
             float k = omega * dt;
