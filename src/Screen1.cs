@@ -13,7 +13,6 @@ public class Screen1 : MonoBehaviour
 
     void Start()
     {
-        GameObject temp = null;
     }
 
     void LateUpdate()

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 public class ShopAds : MonoBehaviour {
-    public ShopAds() {}
 	// Use this for initialization
 	void Start () {
 	

@@ -5,7 +5,6 @@ using UnityEngine;
 /// zero.
 /// </summary>
 public class fader : MonoBehaviour {
-    public fader() {}
 	
 	
 	
@@ -39,7 +38,7 @@ public class fader : MonoBehaviour {
 		
 		GetComponent<UnityEngine.UI.Image>().color = new Color(1f, 1f, 1f, intensity);
 		
-		t = (float) intensity;
+		t = intensity;
 
 		// The alpha is fixed at the start value; t only decides when the flash ends, not how
 		// transparent it looks.
@@ -53,7 +52,7 @@ public class fader : MonoBehaviour {
 		
 		GetComponent<UnityEngine.UI.Image>().color = new Color(1f, 1f, 1f, intensity);
 		
-		t = (float) intensity;
+		t = intensity;
 
 		coloroffade = new Color (0, 0.85f, 0, t); 
 

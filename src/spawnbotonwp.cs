@@ -11,7 +11,6 @@ using System.Collections.Generic;
 /// ones.
 /// </summary>
 public class spawnbotonwp : MonoBehaviour {
-    public spawnbotonwp() {}
 	public int maxbot;
 
 	public int countbot;
