@@ -240,8 +240,7 @@ public class Car : MonoBehaviour
                 oneshot = true;
                 }
 
-            // -1 sets every bit, allowing all NavMesh areas.
-            agent.areaMask = -1;  //NavMesh.AllAreas;
+            agent.areaMask = NavMesh.AllAreas;
             agent.speed = 20f;
            
              target = new Vector3(res_Car.transform.position.x, transform.position.y, res_Car.transform.position.z);

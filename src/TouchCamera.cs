@@ -64,9 +64,9 @@ public class TouchCamera: MonoBehaviour {
 				// new midpoint keeps the spot between the fingers under them.
 				transform.position += transform.TransformDirection((Vector3)((oldTouchPositions[0] + oldTouchPositions[1] - screen) * GetComponent<Camera>().orthographicSize / screen.y));
 				// The cross product over both lengths is the sine of the turn between the finger
-				// vectors. The clamp keeps Asin in range despite rounding, and the divisor turns
-				// radians into degrees.
-				transform.localRotation *= Quaternion.Euler(new Vector3(0, 0, Mathf.Asin(Mathf.Clamp((oldTouchVector.y * newTouchVector.x - oldTouchVector.x * newTouchVector.y) / oldTouchDistance / newTouchDistance, -1f, 1f)) / 0.0174532925f));
+				// vectors. The clamp keeps Asin in range despite rounding, and dividing by Deg2Rad
+				// turns radians into degrees.
+				transform.localRotation *= Quaternion.Euler(new Vector3(0, 0, Mathf.Asin(Mathf.Clamp((oldTouchVector.y * newTouchVector.x - oldTouchVector.x * newTouchVector.y) / oldTouchDistance / newTouchDistance, -1f, 1f)) / Mathf.Deg2Rad));
 				// Spreading the fingers shrinks orthographicSize: going from 200 px to 400 px
 				// apart halves it, zooming in.
 				GetComponent<Camera>().orthographicSize *= oldTouchDistance / newTouchDistance;

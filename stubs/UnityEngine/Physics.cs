@@ -175,6 +175,8 @@ namespace UnityEngine
 
     public static class NavMesh
     {
+        public const int AllAreas = -1;
+
         /// <summary>The mesh covers everything, so the path is the straight line.</summary>
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
         {
