@@ -76,17 +76,16 @@ public class Car : MonoBehaviour
         tr = transform;
         // A car whose agent may use no area is removed before it asks for a path.
         if (agent.areaMask == 0) Destroy(gameObject);
-        RandomDestination();
+        NearestDestination();
 
         
     }
 
 
     /// <summary>
-    /// Heads for the nearest object tagged WP, not a random one. With no WP found, current_wp keeps
-    /// its previous value.
+    /// Heads for the nearest object tagged WP. With no WP found, current_wp keeps its previous value.
     /// </summary>
-    private void RandomDestination()
+    private void NearestDestination()
    {
        GameObject[] filteredWPs = GameObject.FindGameObjectsWithTag("WP");
 
@@ -208,9 +207,9 @@ public class Car : MonoBehaviour
         if (agent.isOnNavMesh && agent.remainingDistance < 10 && current_wp_point != null && current_wp_point.next_wps.Count > 0)
         {
             
-            int removePos = UnityEngine.Random.Range(0, current_wp.GetComponent<WP>().next_wps.Count);
+            int nextIndex = UnityEngine.Random.Range(0, current_wp.GetComponent<WP>().next_wps.Count);
 
-            Transform next_wp_1 = current_wp.GetComponent<WP>().next_wps[removePos].transform;
+            Transform next_wp_1 = current_wp.GetComponent<WP>().next_wps[nextIndex].transform;
 
             current_wp = next_wp_1;
 

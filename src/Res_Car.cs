@@ -83,7 +83,7 @@ public class Res_Car : MonoBehaviour
     /// Nearest object by squared distance; the random first pick is only kept if nothing is closer
     /// than sqrMagnitude 10000, i.e. 100 units.
     /// </summary>
-    private GameObject closedobj(GameObject[] obj, GameObject target)
+    private GameObject ClosestObject(GameObject[] obj, GameObject target)
     {
         float min_distance = 10000;
         if (obj.Length > 0)
@@ -119,7 +119,7 @@ public class Res_Car : MonoBehaviour
 
 			GameObject Car_Ai = Instantiate(carAIs[t_num], transform.position + random_radius,
 					Quaternion.Euler(new Vector3(0, Random.Range(0, 360), 0))) as GameObject;
-            currWP = closedobj(WP, Car_Ai).transform;
+            currWP = ClosestObject(WP, Car_Ai).transform;
 			Car_Ai.name = "Car_player2";
 			WP carSelectWP = currWP.GetComponent<WP>();
 
