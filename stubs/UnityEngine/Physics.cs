@@ -134,7 +134,7 @@ namespace UnityEngine
         public float speed = 3.5f;
         public float angularSpeed = 120f;
         public float stoppingDistance;
-        public int areaMask = -1;
+        public int areaMask = NavMesh.AllAreas;
         public bool updateRotation = true;
         public bool autoTraverseOffMeshLink = true;
         Vector3 goal;
